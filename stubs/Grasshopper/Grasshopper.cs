@@ -64,7 +64,7 @@ namespace Grasshopper.Kernel
             return _inputs[index] is T;
         }
 
-        bool IGH_DataAccess.SetData(int index, object data) => (_outputs[index] = data) == data;
+        bool IGH_DataAccess.SetData(int index, object data) { _outputs[index] = data; return true; }
     }
 }
 
