@@ -12,7 +12,7 @@ namespace Arduino
         {
             var asm = Assembly.GetExecutingAssembly();
             using (var s = asm.GetManifestResourceStream("Arduino.Resources." + fileName))
-                return s == null ? null : new Bitmap(s);
+                return s == null ? null : new Bitmap(new Bitmap(s));
         }
     }
 }
