@@ -42,7 +42,6 @@ namespace Arduino
             bool en = false;
             bool dir = true;
 
-
             // Connection and the three pin numbers have no defaults, so the solve stops silently
             // until all four are supplied.
             if (!DA.GetData(0, ref connObj)) return;
@@ -54,8 +53,6 @@ namespace Arduino
             DA.GetData(6, ref dir);
             DA.GetData(7, ref speed);
             DA.GetData(8, ref accel);
-
-
 
             // The connection may arrive bare or wrapped in a GH_ObjectWrapper, so both forms are
             // unwrapped before testing.
